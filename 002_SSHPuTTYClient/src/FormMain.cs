@@ -67,9 +67,9 @@ namespace SSHPuTTY.Client
         {
             return new PLINK(propertyGridSettings.SelectedObject as Configuration, (string command, PuTTYProcess.ExeState state) =>
                 {
-                    // Escaped quotes are shown unescaped. State none appends nothing, and any
+                    // Escaped quotes are shown unescaped. State start appends nothing, and any
                     // other state is appended with "!".
-                    toolStripStatusLabel1.Text = "plink: " + command.Replace(@"\""","\"") + " ... " + (state == PuTTYProcess.ExeState.none ? "" : state + "!");
+                    toolStripStatusLabel1.Text = "plink: " + command.Replace(@"\""","\"") + " ... " + (state == PuTTYProcess.ExeState.start ? "" : state + "!");
                     // This forces a repaint, because the status label would not redraw while the
                     // UI thread waits on the PuTTY process.
                     toolStripStatusLabel1.GetCurrentParent().Refresh();
@@ -84,7 +84,7 @@ namespace SSHPuTTY.Client
         {
             return new PSCP(propertyGridSettings.SelectedObject as Configuration, (string command, PuTTYProcess.ExeState state) =>
                 {
-                    toolStripStatusLabel1.Text = "pscp: " + command.Replace(@"\""", "\"") + " ... " + (state == PuTTYProcess.ExeState.none ? "" : state + "!");
+                    toolStripStatusLabel1.Text = "pscp: " + command.Replace(@"\""", "\"") + " ... " + (state == PuTTYProcess.ExeState.start ? "" : state + "!");
                     toolStripStatusLabel1.GetCurrentParent().Refresh();
                 });
         }

@@ -6,6 +6,20 @@ using System.ComponentModel;
 
 namespace SSHPuTTY.Client
 {
+    static class Program
+    {
+        /// <summary>
+        /// Starts the main window; the first argument, if any, is the settings file to load.
+        /// </summary>
+        [System.STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new FormMain() { SettingsFile = args.Length > 0 ? args[0] : null });
+        }
+    }
+
     /// <summary>
     /// Extends the shared SSHPuTTY.Configuration with a remote start folder and property-grid
     /// attributes, so the grid shows only the fields a user should edit.
