@@ -556,9 +556,9 @@ namespace SSHPuTTY.Client
         {
             if (sender is MenuItem && (sender as MenuItem).Tag is TreeNode)
             {
-                // Selecting the node goes through AfterSelect, which lists a directory that has
-                // not been loaded yet.
-                this.treeViewRemote.SelectedNode = (sender as MenuItem).Tag as TreeNode;
+                // AfterSelect lists a directory that has not been loaded yet. It is called as a
+                // mouse selection, because BeforeSelect cancels a selection made in code.
+                treeViewRemote_AfterSelect(sender, new TreeViewEventArgs((sender as MenuItem).Tag as TreeNode, TreeViewAction.ByMouse));
             }
         }
 
