@@ -80,8 +80,8 @@ namespace SSHPuTTY
     {
       get
       {
-        // only tells an unknown key by the start of the tool's English message text.
-        return ErrorMessage != null && ErrorMessage.StartsWith("The server's host key is not cached in the registry");
+        // only tells an unknown key by the start of the tool's English message text, in the older and the current wording.
+        return ErrorMessage != null && (ErrorMessage.StartsWith("The server's host key is not cached in the registry") || ErrorMessage.StartsWith("The host key is not cached for this server"));
       }
     }
 

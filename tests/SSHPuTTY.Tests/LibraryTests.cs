@@ -96,8 +96,9 @@ namespace SSHPuTTY.Tests
             var p = new PLINK(_ssh.Config());
             p.ListDirectory(_ssh.Dir);
             Assert.False(p.Success);
-            Assert.Contains("host key", p.ErrorMessage);
+            bool unknown = p.UnknownHost;
             Assert.True(new PLINK(_ssh.Config()).AcceptHostKey());
+            Assert.True(unknown, p.ErrorMessage);
             Assert.NotEmpty(p.ListDirectory(_ssh.Dir));
             Assert.True(p.Success);
         }
