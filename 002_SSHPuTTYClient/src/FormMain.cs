@@ -136,7 +136,15 @@ namespace SSHPuTTY.Client
         {
             if (SSHPuTTY.Client.Properties.Settings.Default.helpURL.StartsWith("http://") || SSHPuTTY.Client.Properties.Settings.Default.helpURL.StartsWith("https://"))
             {
-                System.Diagnostics.Process.Start(SSHPuTTY.Client.Properties.Settings.Default.helpURL);
+                // Mono on Unix does not hand a URL to the desktop's opener, so xdg-open gets it there.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    System.Diagnostics.Process.Start("xdg-open", SSHPuTTY.Client.Properties.Settings.Default.helpURL);
+                }
+                else
+                {
+                    System.Diagnostics.Process.Start(SSHPuTTY.Client.Properties.Settings.Default.helpURL);
+                }
             }
         }
 

@@ -50,10 +50,15 @@ namespace SSHPuTTY.Tests
             return file;
         }
 
+        static ApplicationSettingsBase Settings()
+        {
+            return (ApplicationSettingsBase)typeof(FormMain).Assembly.GetType("SSHPuTTY.Client.Properties.Settings").GetProperty("Default").GetValue(null);
+        }
+
         static FormMain Open(string settingsFile)
         {
             // the client takes plink and pscp from its user settings
-            var settings = (ApplicationSettingsBase)typeof(FormMain).Assembly.GetType("SSHPuTTY.Client.Properties.Settings").GetProperty("Default").GetValue(null);
+            var settings = Settings();
             settings["plink"] = "/usr/bin/plink";
             settings["pscp"] = "/usr/bin/pscp";
             var form = new FormMain { SettingsFile = settingsFile };
@@ -216,6 +221,31 @@ namespace SSHPuTTY.Tests
             var form = Open(null);
             ((ToolStripButton)Get(form, "exitToolStripButton")).PerformClick();
             Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void C13_HelpHandsTheAddressToXdgOpen()
+        {
+            // a recording xdg-open first on PATH
+            string bin = _ssh.NewFolder(), got = Path.Combine(bin, "url"), path = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\nprintf %s \"$1\" > " + got + ".tmp && mv " + got + ".tmp " + got + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                var form = Open(null);
+                ((ToolStripButton)Get(form, "helpToolStripButton")).PerformClick();
+                for (int i = 0; i < 100 && !File.Exists(got); i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.Equal(Settings()["helpURL"], File.ReadAllText(got));
+                form.Close();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
     }
 }
