@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Threading.Tasks;
 
 namespace SSHPuTTY
 {
@@ -40,16 +41,17 @@ namespace SSHPuTTY
       };
       using(Process p = Process.Start(pinfo))
       {
-        // the input is written but stdin is never closed, so it only works for tools that read a
-        // fixed reply.
+        // the input is written, then stdin is closed, so a tool that reads its input to the end
+        // sees the end.
         if(!string.IsNullOrEmpty(_input)) 
         {
           p.StandardInput.Write(_input);
         }
-        // stdout is read fully before stderr; a tool that fills the stderr pipe first can still
-        // block here.
+        p.StandardInput.Close();
+        // stderr is read alongside stdout, so a tool that fills the stderr pipe first cannot block.
+        Task<string> error = p.StandardError.ReadToEndAsync();
         _output = p.StandardOutput.ReadToEnd();
-        _error = p.StandardError.ReadToEnd();
+        _error = error.Result;
         // do this after reading the streams,
         // to avoid potential hang
         p.WaitForExit();
