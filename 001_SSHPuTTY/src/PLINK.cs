@@ -11,7 +11,8 @@ namespace SSHPuTTY
   {
     // ls -l --time-style=long-iso
     //    permissions     links  owner  group  size  date-long-iso time-long-iso  name
-    static private string _rexlsl = @"^([d-][-rwx]{9})\s+(\d+)\s+(\w+)\s+(\w+)\s+(\d+)\s+(\d{4}-\d{2}-\d{2}\s\d{2}\:\d{2})\s+(.*)";
+    //    (symbolic links too; setuid, setgid and sticky bits, ACL and SELinux marks; any owner and group name)
+    static private string _rexlsl = @"^([-dl][-rwxsStT]{9}[.+@]?)\s+(\d+)\s+(\S+)\s+(\S+)\s+(\d+)\s+(\d{4}-\d{2}-\d{2}\s\d{2}\:\d{2})\s+(.*)";
 
     public List<RemoteHostFile> ListDirectory(string remotePath, bool all=false)
     {
@@ -39,7 +40,8 @@ namespace SSHPuTTY
                   group = m.Groups[4].Value,
                   size  = m.Groups[5].Value,
                   date  = m.Groups[6].Value,
-                  name  = m.Groups[7].Value, 
+                  // a link's row ends with " -> target", which is not part of its name.
+                  name  = m.Groups[1].Value.StartsWith("l") ? m.Groups[7].Value.Split(new[] { " -> " }, 2, StringSplitOptions.None)[0] : m.Groups[7].Value, 
                   parent= remotePath
                 });
               }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace SSHPuTTY.Tests
@@ -51,10 +53,13 @@ namespace SSHPuTTY.Tests
             string dir = _ssh.NewFolder();
             Directory.CreateDirectory(Path.Combine(dir, "a folder"));
             File.WriteAllText(Path.Combine(dir, "it's.txt"), "12345");
+            // a sticky folder and a symbolic link are listed too, the link by its own name
+            Process.Start("chmod", "1777 \"" + dir + "/a folder\"").WaitForExit();
+            Process.Start("ln", "-s \"it's.txt\" " + dir + "/link").WaitForExit();
             var p = new PLINK(_ssh.Config());
             var list = p.ListDirectory(dir);
             Assert.True(p.Success);
-            Assert.Equal(new[] { ".", "..", "a folder", "it's.txt" }, list.Select(f => f.name).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { ".", "..", "a folder", "it's.txt", "link" }, list.Select(f => f.name).OrderBy(n => n, StringComparer.Ordinal));
             Assert.True(list.Single(f => f.name == "a folder").isDirectory);
             var file = list.Single(f => f.name == "it's.txt");
             Assert.False(file.isDirectory);
@@ -101,6 +106,26 @@ namespace SSHPuTTY.Tests
             Assert.True(unknown, p.ErrorMessage);
             Assert.NotEmpty(p.ListDirectory(_ssh.Dir));
             Assert.True(p.Success);
+        }
+
+        [Fact]
+        public void L4_L6_RunEndsWhenTheToolReadsItsInputToTheEndOrFillsStderr()
+        {
+            // tools in plink's place: one copies its input until the input ends, one writes 100000
+            // bytes to stderr before its output
+            string bin = _ssh.NewFolder();
+            File.WriteAllText(bin + "/cat", "#!/bin/sh\nexec cat\n");
+            File.WriteAllText(bin + "/noisy", "#!/bin/sh\nhead -c 100000 /dev/zero | tr '\\0' e >&2\necho done\n");
+            Process.Start("chmod", "+x " + bin + "/cat " + bin + "/noisy").WaitForExit();
+            var c = _ssh.Config();
+            c.plink = bin + "/cat";
+            var accept = Task.Run(() => new PLINK(c).AcceptHostKey());
+            Assert.True(accept.Wait(10000) && accept.Result);
+            c.plink = bin + "/noisy";
+            var p = new PLINK(c);
+            Assert.True(Task.Run(() => p.DeleteFile("x")).Wait(10000));
+            Assert.False(p.Success);
+            Assert.Equal(100000, p.ErrorMessage.Length);
         }
 
         [Fact]
