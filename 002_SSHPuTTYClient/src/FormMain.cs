@@ -364,15 +364,26 @@ namespace SSHPuTTY.Client
         private void treeViewRemote_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // Index 1 marks a directory that has not been listed yet. Switching it to 0 before
-            // listing makes later selections skip the remote call.
+            // listing makes later selections skip the remote call. A failed listing is shown and
+            // puts the node back to 1, so it can be listed again.
             if (e.Node.ImageIndex == 1)
             {
                 e.Node.SelectedImageIndex = e.Node.ImageIndex = 0;
+                var p = NewPLINK();
                 using (new WaitCursor())
                 {
-                    NewPLINK().ListDirectory(FullRemotePath(e.Node), true).ForEach(file => AddRemoteFileToTree(e.Node, file));
+                    p.ListDirectory(FullRemotePath(e.Node), true).ForEach(file => AddRemoteFileToTree(e.Node, file));
                 }
-                e.Node.Expand();
+                if (p.Success)
+                {
+                    e.Node.Expand();
+                }
+                else
+                {
+                    e.Node.Nodes.Clear();
+                    e.Node.SelectedImageIndex = e.Node.ImageIndex = 1;
+                    MessageBox.Show(p.ErrorMessage, "Remote host error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 
@@ -763,9 +774,10 @@ namespace SSHPuTTY.Client
         /// </summary>
         private void treeViewRemote_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Control && e.KeyCode == Keys.V && this.treeViewRemote.SelectedNode != null)
+            if (e.Control && e.KeyCode == Keys.V && this.treeViewRemote.SelectedNode != null && (this.treeViewRemote.SelectedNode.Tag as PLINK.RemoteHostFile).isDirectory)
             {
-                // This pastes into the selected node and then refreshes that node.
+                // This pastes into the selected folder and then refreshes that node. A selected
+                // file takes no paste, as a file node takes no drop.
                 PasteFileStructure(() => { this.RefreshNode(this.treeViewRemote.SelectedNode); }, this.treeViewRemote.SelectedNode);
             }
         }
@@ -799,7 +811,7 @@ namespace SSHPuTTY.Client
                         _dropTarget = node;
                         _dropStartTime = DateTime.Now;
                     }
-                    else if ((DateTime.Now - _dropStartTime).Milliseconds > 400)
+                    else if ((DateTime.Now - _dropStartTime).TotalMilliseconds > 400)
                     {
                         using (new TopMostForm(this))
                         {

@@ -166,6 +166,7 @@ namespace SSHPuTTY.Client
                 {
                     _settingsFile = fileDialog.FileName;
                 }
+                fileDialog.Dispose();
             }
 
             base.Save();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
@@ -69,6 +71,29 @@ namespace SSHPuTTY.Tests
         static void Run(FormMain form)
         {
             ((ToolStripButton)Get(form, "runToolStripButton")).PerformClick();
+        }
+
+        /// <summary>
+        /// runs what may show message boxes, answers each with the button of that text and
+        /// returns their captions.
+        /// </summary>
+        static List<string> Answering(string button, Action act)
+        {
+            var captions = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        captions.Add(box.Text);
+                        box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    }
+                };
+                timer.Start();
+                act();
+            }
+            return captions;
         }
 
         static TreeView Tree(FormMain form)
@@ -193,6 +218,42 @@ namespace SSHPuTTY.Tests
                 File.WriteAllText(Path.Combine(_root, "sub", "inner", "inner.xml"), "");
                 Call(form, "LoadDir_Click", new MenuItem { Tag = inner }, EventArgs.Empty);
                 Assert.Equal(4, inner.Nodes["inner.xml"].ImageIndex);
+                // a folder gone when selected shows the error and is listed once it is back
+                var empty = Tree(form).Nodes["empty"];
+                Directory.Delete(Path.Combine(_root, "empty"));
+                Assert.Equal(new[] { "Remote host error" }, Answering("OK", () => Call(form, "treeViewRemote_AfterSelect", Tree(form), new TreeViewEventArgs(empty, TreeViewAction.ByMouse))));
+                Assert.Equal(1, empty.ImageIndex);
+                Directory.CreateDirectory(Path.Combine(_root, "empty", "back"));
+                Call(form, "LoadDir_Click", new MenuItem { Tag = empty }, EventArgs.Empty);
+                Assert.Equal(new[] { "back" }, Names(empty.Nodes));
+            }
+        }
+
+        [Fact]
+        public void C10_CtrlVPastesIntoTheSelectedFolderNotAFile()
+        {
+            string local = Path.Combine(_ssh.NewFolder(), "pasted.txt");
+            File.WriteAllText(local, "p");
+            Clipboard.SetFileDropList(new StringCollection { local });
+            using (var form = Open(SettingsFile()))
+            {
+                Run(form);
+                var tree = Tree(form);
+                foreach (string name in new[] { "f.txt", "empty" })
+                {
+                    // a click on the node selects it, as the tree takes a mouse click
+                    var at = tree.Nodes[name].Bounds.Location;
+                    foreach (string press in new[] { "OnMouseDown", "OnMouseUp" })
+                    {
+                        typeof(Control).GetMethod(press, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + 2, 0) });
+                    }
+                    Assert.Same(tree.Nodes[name], tree.SelectedNode);
+                    var asked = Answering("OK", () => Call(form, "treeViewRemote_KeyDown", tree, new KeyEventArgs(Keys.Control | Keys.V)));
+                    Assert.Equal(name == "empty" ? new[] { "Confirm upload" } : new string[0], asked);
+                }
+                Assert.True(File.Exists(Path.Combine(_root, "empty", "pasted.txt")));
+                Assert.Equal(new[] { "pasted.txt" }, Names(tree.Nodes["empty"].Nodes));
+                Assert.Equal("f", File.ReadAllText(Path.Combine(_root, "f.txt")));
             }
         }
 
