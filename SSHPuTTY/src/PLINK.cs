@@ -23,8 +23,8 @@ namespace SSHPuTTY
       if (!string.IsNullOrEmpty(_output))
       {
         // both line ending styles are split the same, and empty rows are skipped.
-        List<string> __ = new List<string>(_output.Replace("\r\n", "\n").Split('\n'));
-        __.ForEach(row =>
+        List<string> rows = new List<string>(_output.Replace("\r\n", "\n").Split('\n'));
+        rows.ForEach(row =>
         {
           if (!string.IsNullOrEmpty(row))
           {

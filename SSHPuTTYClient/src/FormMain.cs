@@ -410,13 +410,13 @@ namespace SSHPuTTY.Client
                 }
                 else
                 {
-                    var result = NewPLINK();
+                    var p = NewPLINK();
                     using (new WaitCursor())
                     {
                         // The tree is refreshed from the server instead of being updated locally.
                         // A top-level rename reloads the whole root.
-                        result.Rename(FullRemotePath(e.Node), e.Label);
-                        if (result.Success)
+                        p.Rename(FullRemotePath(e.Node), e.Label);
+                        if (p.Success)
                         {
                             if (e.Node.Parent != null)
                             {
@@ -429,9 +429,9 @@ namespace SSHPuTTY.Client
                         }
                     }
                     // On failure, cancelling the edit puts the old text back on the node.
-                    if (!result.Success)
+                    if (!p.Success)
                     {
-                        MessageBox.Show(result.ErrorMessage, "Remote host error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(p.ErrorMessage, "Remote host error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         e.CancelEdit = true;
                     }
                 }
