@@ -41,7 +41,7 @@ namespace SSHPuTTY.Client
                 c.Load(SettingsFile);
             }
             this.propertyGridSettings.SelectedObject = c;
-            runToolStripButton.Enabled = (propertyGridSettings.SelectedObject as Configuration).IsValid();
+            runToolStripButton.Enabled = c.IsValid();
         }
 
         private void propertyGridSettings_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)

@@ -176,11 +176,9 @@ namespace SSHPuTTY.Client
         {
             base.SaveSettings(settings);
 
-            System.Xml.XmlNode node;
             // Written after the base elements so the root element follows them inside the same
             // settings element that LoadSettings reads.
-            node = settings.AppendChild(settings.OwnerDocument.CreateElement("root"));
-            node.InnerText = root;
+            settings.AppendChild(settings.OwnerDocument.CreateElement("root")).InnerText = root;
         }
     }
 }
